@@ -12,13 +12,15 @@ namespace Intel.FlexServices.Components.Extensions
             this IEnumerable<TSource> items, string deliminator)
         {
             var delimitedString = new StringBuilder();
+            var isFirst = true;
             items.Apply(item =>
             {
                 var value = item.ToString();
                 // The first item goes in with no delimiter, so items that render as empty text do
                 // not shift where delimiters go.
-                if (delimitedString.Length == 0)
+                if (isFirst)
                 {
+                    isFirst = false;
                     delimitedString.Append(value);
                 }
                 else
