@@ -10,7 +10,6 @@ namespace WMPLib
     /// </summary>
     [Guid("74C09E02-F828-11D2-A74B-00A0C905F36E")]
     [ComImport]
-    [TypeIdentifier]
     public interface IWMPControls
     {
         double currentPosition

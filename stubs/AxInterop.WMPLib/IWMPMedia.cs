@@ -5,12 +5,11 @@ using System.Runtime.InteropServices.ComTypes;
 namespace WMPLib
 {
     /// <summary>
-    /// Embedded COM type declaring only duration. The DispId has to match the player's type
+    /// COM type declaring only duration. The DispId has to match the player's type
     /// library.
     /// </summary>
     [Guid("94D55E95-3FAC-11D3-B155-00C04F79FAA6")]
     [ComImport]
-    [TypeIdentifier]
     public interface IWMPMedia
     {
         double duration

@@ -8,11 +8,10 @@ namespace NorvaZa
 
           
     /// <summary>
-    /// TypeIdentifier marks this as an embedded equivalent type. The implicit numbering from zero
-    /// has to match the native SDK's codes, so members cannot be reordered.
+    /// The implicit numbering from zero has to match the native SDK's codes, so members cannot be
+    /// reordered.
     /// </summary>
     [ Guid( "F6B3E34B-93E3-4F43-A8BD-2BE59164C29D" ) ]
-    [ TypeIdentifier("6EFBBD3C-00B9-4362-B743-443C9203CB97", "NorvaZa.ReasonCode") ]
     public enum ReasonCode
     {
         RC_SUCCESS,
@@ -42,7 +41,6 @@ namespace NorvaZa
     /// <summary>
     /// Values are explicit, so members can be reordered without changing their numbers.
     /// </summary>
-    [ TypeIdentifier("6EFBBD3C-00B9-4362-B743-443C9203CB97", "NorvaZa.SM") ]
 
     public enum SM
     {

@@ -10,7 +10,6 @@ namespace WMPLib
     /// </summary>
     [Guid("9104D1AB-80C9-4FED-ABF0-2E6417A6DF14")]
     [ComImport]
-    [TypeIdentifier]
     public interface IWMPSettings
     {
         int volume
