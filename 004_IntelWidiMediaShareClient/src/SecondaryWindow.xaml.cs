@@ -47,9 +47,8 @@ namespace Intel.Widi.MediaShare.Client
             // closing starts, so IsSecondaryScreenExist is true from construction until OnClosing
             // runs.
             _singeltonInstance = this;
-            // DataContext is the window itself. The SecondaryViewModel cast in
-            // MediaPlayer_OnLoaded therefore yields null unless a caller replaces DataContext
-            // before the player host loads.
+            // DataContext is the window itself until MainViewModel.CreateSecondaryWindow replaces
+            // it with the SecondaryViewModel that MediaPlayer_OnLoaded reads.
             DataContext = this;
             InitializeComponent();
 

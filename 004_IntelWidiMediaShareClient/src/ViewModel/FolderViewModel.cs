@@ -8,7 +8,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.IO;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using System.Threading.Tasks;
 using System.Windows.Data;
 using System.Collections.Generic;
@@ -525,9 +525,9 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
         {
             try
             {
-                // SortData sorts by CurrentSortBy, not by sortType, so CurrentSortBy must already
-                // hold the new value. The view is re-sorted only when sortType differs from
-                // LastSortBy.
+                // SortData sorts by CurrentSortBy, so the new sort is stored first; its setter keeps
+                // the previous one in LastSortBy. The view is re-sorted only when the sort changed.
+                CurrentSortBy = sortType;
                 if (LastSortBy != sortType)
                 {
                     SortData();

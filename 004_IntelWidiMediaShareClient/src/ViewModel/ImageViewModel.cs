@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using Intel.FlexServices.Components.Extensions.ExtensionFramework.Interfaces;
 using Intel.Widi.MediaShare.Client.Lang;
 using Intel.Widi.MediaShare.Client.Model;
 using Intel.Widi.MediaShare.Controls;

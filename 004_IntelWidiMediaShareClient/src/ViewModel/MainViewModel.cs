@@ -12,13 +12,13 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Threading;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using Intel.FlexServices.Components.Extensions;
 using Intel.FlexServices.Components.Utilities;
 using Intel.Widi.MediaShare.Client.Internal;
 using Intel.Widi.MediaShare.Client.Model;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using NorvaZa;
 
 namespace Intel.Widi.MediaShare.Client.ViewModel
@@ -346,6 +346,7 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
 
                 // update the secondary screen
                 this.SecondaryViewModel.IsInDualScreenMode = value;
+                this.DualScreenModeChanged();
             }
         }
 
@@ -585,7 +586,7 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
         {
             try
             {
-                MessengerInstance.Send<ViewModelMessage>(dualScreen ? ViewModelMessage.ExpandSecondaryWindow : ViewModelMessage.CollapseSecondaryWindow);
+                MessengerInstance.Send<ViewModelMessage>(dualScreen ? ViewModelMessage.ShowSecondaryWindow : ViewModelMessage.CloseSecondaryWindow);
             }
             catch (Exception exception)
             {
@@ -1001,6 +1002,7 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
                 WindowStyle = WindowStyle.None,
                 ResizeMode = ResizeMode.NoResize,
                 ShowInTaskbar = false,
+                DataContext = this.SecondaryViewModel,
                 Top = conv.GetRealSizeY(secondaryScreen.Bounds.Top),
                 Left = conv.GetRealSizeX(secondaryScreen.Bounds.Left)
             };

@@ -139,6 +139,7 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
         public bool IsInDualScreenMode
         {
             get { return _isInDualScreenMode; }
+            set { SetProperty(ref _isInDualScreenMode, value); }
         }
         #endregion IsInDualScreenMode
 

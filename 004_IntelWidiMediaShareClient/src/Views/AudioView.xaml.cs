@@ -1,6 +1,4 @@
 using System.Windows.Controls;
-using ListView = Microsoft.Samples.MediaCatalog.ListView;
-using ListViewItem = Microsoft.Samples.MediaCatalog.ListViewItem;
 using TextBox = System.Windows.Controls.TextBox;
 using System.Windows;
 
