@@ -6,6 +6,7 @@ using System.Security.Permissions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Interop;
 using GalaSoft.MvvmLight.Messaging;
@@ -232,6 +233,35 @@ namespace Intel.Widi.MediaShare.Client
             var mediaFile = item as MediaFile;
             if (mediaFile != null)
                 mediaFile.RealizeThumbnail();
+        }
+
+        /// <summary>
+        /// A double click on a folder opens it; on a file it shows or hides the file on the
+        /// second screen.
+        /// </summary>
+        private void ListBoxMainWindow_OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            var mediaFile = (e.OriginalSource as FrameworkElement)?.DataContext as MediaFile;
+            if (mediaFile == null)
+                return;
+
+            var command = mediaFile.IsFolder ? MainViewModel.FolderDrilDownCommand : MainViewModel.DoubleClickFileCommand;
+            command.Execute(mediaFile);
+        }
+
+        /// <summary>
+        /// While the user drags the position slider, the shown media stops moving it; the drop
+        /// seeks to the new position.
+        /// </summary>
+        private void PositionSlider_OnDragStarted(object sender, DragStartedEventArgs e)
+        {
+            MainViewModel.UserStopTickCommand.Execute(true);
+        }
+
+        private void PositionSlider_OnDragCompleted(object sender, DragCompletedEventArgs e)
+        {
+            MainViewModel.UserUpdateSliderCommand.Execute(PositionSlider.Value);
+            MainViewModel.UserStopTickCommand.Execute(false);
         }
 
         /// <summary>
