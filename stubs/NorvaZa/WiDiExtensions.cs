@@ -21,7 +21,6 @@ namespace NorvaZa
         public const int WIDI_RES_AGENT_NOT_FOUND = -2147184638;
         public const int WIDI_RES_NOT_CONNECTED = -2147184637;
         public const int WIDI_RES_ADAPTER_NOT_FOUND = -2147184636;
-        public const int WIDI_RES_INVALID_PARAMETER = -2147184634;
         public const int WIDI_RES_CONNECTED = -2147184633;
         public const int WIDI_RES_KEY_NOT_SUPPORTED = -2147184632;
         public const int WIDI_RES_NO_SCAN_WHILE_CONNECTED = -2147184630;
