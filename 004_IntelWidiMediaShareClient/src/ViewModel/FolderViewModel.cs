@@ -63,6 +63,7 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
             if (!toShowFiles)
             {
                 // When toShowFiles is false, folders are filtered out from the start.
+                IsFolderDisplay = false;
                 _mediaView.Filter = new Predicate<object>(mediaFolderFilter);
             }
         }
@@ -368,9 +369,7 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
                 var extension = Path.GetExtension(filepath);
                 try
                 {
-                    // The comparison is case-sensitive, so a file ending in ".WMA" is read by the
-                    // ID3 branch instead.
-                    if (extension.Equals(".wma"))
+                    if (extension.Equals(".wma", StringComparison.OrdinalIgnoreCase))
                     {
                         // get the metadata
                         var metaEditor = new MetadataEditor(filepath);
