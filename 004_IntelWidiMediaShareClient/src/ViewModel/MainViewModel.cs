@@ -1648,6 +1648,7 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
         /// <param name="wParam"></param>
         public void WiDiConnectionFailed(IntPtr wParam)
         {
+            this.WidiStatus = Lang.MainResources.WiDiConnectionFailedText;
             MessengerInstance.Send(new UserMessage
                                        {
                                            Title = Lang.MainResources.WiDiConnectionFailedText,
