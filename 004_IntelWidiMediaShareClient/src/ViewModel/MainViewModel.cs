@@ -346,7 +346,13 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
 
                 // update the secondary screen
                 this.SecondaryViewModel.IsInDualScreenMode = value;
-                this.DualScreenModeChanged();
+
+                // On return the players change hands only when the new secondary window has
+                // loaded, so the playback state follows after that. Leaving is immediate.
+                if (value)
+                    Application.Current.Dispatcher.BeginInvoke(new Action(this.DualScreenModeChanged), DispatcherPriority.ContextIdle);
+                else
+                    this.DualScreenModeChanged();
             }
         }
 

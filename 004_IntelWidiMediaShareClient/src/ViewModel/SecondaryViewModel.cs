@@ -470,7 +470,8 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
 
                 if (viewModel == null) return;
 
-                viewModel.PlayVideo();
+                // A player that does not hold the file yet (a new secondary window's) is given it first.
+                viewModel.UpdateUrlAndPlay();
             }
             if (SelectedMediaFile.FileType == FileTypes.Audio)
             {
