@@ -30,7 +30,7 @@ namespace Intel.Widi.MediaShare.Tests
             Assert.Equal("XML File", "XMLFile".ToSpacedString());
             Assert.Equal("HELLO World", "hELLO world".ToProper());
             Assert.Equal("a,b", new[] { "a", "b" }.ToCsv());
-            Assert.Equal("<table><tr><td>a</td><td>b</td></tr></table>", "a,b".CsvToHTMLTable());
+            Assert.Equal("<table><tr><td>a</td><td>&lt;b&gt;</td></tr></table>", "a,<b>".CsvToHTMLTable());
         }
 
         [Fact]
@@ -73,6 +73,11 @@ namespace Intel.Widi.MediaShare.Tests
             Assert.Equal(4, new DateTime(2024, 1, 5).WorkDaysBetween(new DateTime(2024, 1, 1), 1));
             Assert.Equal(1, new DateTime(2024, 1, 1).IntelWorkWeek());
             Assert.Equal(202402, new DateTime(2024, 1, 8).IntelYyyyww());
+            // The company year starts on the Saturday on or before December 31, which is week 1.
+            Assert.Equal(new DateTime(2023, 12, 30), new DateTime(2024, 6, 1).GetFirstDateOfIntelYear());
+            Assert.Equal(2, new DateTime(2024, 1, 6).IntelWorkWeek());
+            Assert.Equal(202501, new DateTime(2024, 12, 28).IntelYyyyww());
+            Assert.Equal(202452, new DateTime(2024, 12, 27, 12, 0, 0).IntelYyyyww());
             Assert.Equal("2024-01-02T03:04:05.0000000Z", new DateTime(2024, 1, 2, 3, 4, 5).ToXmlDate());
         }
 
@@ -81,6 +86,7 @@ namespace Intel.Widi.MediaShare.Tests
         {
             Assert.Equal("First value", Sample.First.GetDescriptionValue());
             Assert.Equal("Second", Sample.Second.GetDescriptionValue());
+            Assert.Equal("5", ((Sample)5).GetDescriptionValue());
             Assert.Equal(Sample.First, EnumExtensions.GetValueFromDescription<Sample>("First value"));
             Assert.Equal(Sample.Second, EnumExtensions.GetValueFromDescription<Sample>("Second"));
             Assert.Equal("First,Second", string.Join(",", EnumExtensions.EnumToList<Sample>()));
@@ -115,6 +121,7 @@ namespace Intel.Widi.MediaShare.Tests
             Assert.Equal(3, list.Count);
             Assert.True(new[] { "a", "b" }.AreEqual(new[] { "b", "a" }));
             Assert.False(new[] { "a" }.AreEqual(null));
+            Assert.False(new[] { "a", "a", "b" }.AreEqual(new[] { "a", "b", "b" }));
         }
 
         [Fact]
@@ -123,6 +130,7 @@ namespace Intel.Widi.MediaShare.Tests
             var error = new Exception("outer", new Exception("middle", new Exception("inner")));
             Assert.Equal("outer: middle: inner", error.GetMessages());
             Assert.Contains("inner", error.GetStackDetails());
+            Assert.Contains("a &lt;b&gt; c", new Exception("a <b> c").GetStackDetailsHtml());
         }
 
         [Fact]

@@ -259,7 +259,7 @@ namespace Intel.FlexServices.Components.Extensions
             {
                 year--;
             }
-            else if (dateTime > lastDateOfIntelYear)
+            else if (dateTime.Date > lastDateOfIntelYear)
             {
                 year ++;
             }
@@ -277,7 +277,7 @@ namespace Intel.FlexServices.Components.Extensions
             if (firstDayOfWeek != DayOfWeek.Saturday)
             {
                 // Intel week start on Saturday...
-                dateTime = dateTime.AddDays((int)firstDayOfWeek * -1);
+                dateTime = dateTime.AddDays(((int)firstDayOfWeek + 1) * -1);
             }
 
             return dateTime;
@@ -286,6 +286,8 @@ namespace Intel.FlexServices.Components.Extensions
         private static DateTime GetLastDayOfYear(int year)
         {
 
+            // The Saturday on or before December 31 starts the next year, so this year ends the
+            // day before it.
             var dateTime = new DateTime(year, 12, 31);
             var firstDayOfWeek = dateTime.DayOfWeek;
             if (firstDayOfWeek != DayOfWeek.Saturday)
@@ -294,7 +296,7 @@ namespace Intel.FlexServices.Components.Extensions
                 dateTime = dateTime.AddDays(((int)firstDayOfWeek + 1) * -1);
             }
 
-            return dateTime;
+            return dateTime.AddDays(-1);
         }
     }
 }

@@ -15,14 +15,13 @@ namespace Intel.FlexServices.Components.Extensions
 
         public static string GetDescriptionValue(this Enum value)
         {
-            // Combined flag values or undefined numbers give no matching field, so the lookup
-            // below fails for them.
+            // Combined flag values or undefined numbers give no matching field.
             var fieldInfo = value.GetType().GetField(value.ToString());
 
-            var descriptionAttribute = fieldInfo.GetCustomAttributes(typeof (DescriptionAttribute), false) as DescriptionAttribute[];
+            var descriptionAttribute = fieldInfo?.GetCustomAttributes(typeof (DescriptionAttribute), false) as DescriptionAttribute[];
 
-            // Falls back to the member name when no Description attribute is present.
-            return descriptionAttribute.Length > 0
+            // Falls back to the member name (or the value's text) when no Description attribute is present.
+            return descriptionAttribute?.Length > 0
                         ? descriptionAttribute[0].Description
                         : value.ToString();
         }
@@ -89,8 +88,8 @@ namespace Intel.FlexServices.Components.Extensions
             foreach (var enumValue in enumValues)
             {
                 var enumObj = (Enum)Enum.ToObject(typeof(T), enumValue);
-                // Enum members sharing the same number make Add throw on the duplicate key.
-                descriptionDictionary.Add(enumValue, enumObj.GetDescriptionValue());
+                // Enum members sharing the same number share one entry.
+                descriptionDictionary[enumValue] = enumObj.GetDescriptionValue();
             }
 
             return descriptionDictionary;

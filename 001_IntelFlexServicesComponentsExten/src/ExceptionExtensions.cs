@@ -37,8 +37,8 @@ namespace Intel.FlexServices.Components.Extensions
 
         public static string GetStackDetailsHtml(this Exception source)
         {
-            // Only CRLF line breaks are converted, and the text is not HTML-encoded.
-            var result = source.GetStackDetails()
+            // The text is HTML-encoded; only CRLF line breaks are converted.
+            var result = source.GetStackDetails().HtmlEncode()
                 .Replace("\r\n", "<br />");
 
             return result;

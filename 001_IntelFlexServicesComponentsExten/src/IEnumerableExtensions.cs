@@ -121,9 +121,10 @@ namespace Intel.FlexServices.Components.Extensions
                 return false;
             }
 
-            // Compares contents regardless of order, but duplicates are not counted, so {a,a,b}
-            // equals {a,b,b}.
-            var exactMatch = list1.All(list2.Contains);
+            // Compares contents regardless of order, duplicates counted, so {a,a,b} differs from
+            // {a,b,b}.
+            var exactMatch = list1.OrderBy(item => item, StringComparer.Ordinal)
+                .SequenceEqual(list2.OrderBy(item => item, StringComparer.Ordinal));
             return exactMatch;
         }
 

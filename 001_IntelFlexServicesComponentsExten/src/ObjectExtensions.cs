@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace Intel.FlexServices.Components.Extensions
@@ -12,8 +13,8 @@ namespace Intel.FlexServices.Components.Extensions
 
             var type = item.GetType();
 
-            // Only public instance properties are read; an indexed property makes GetValue throw.
-            type.GetProperties().Apply(property =>
+            // Only public instance properties are read; indexed properties are skipped.
+            type.GetProperties().Where(property => property.GetIndexParameters().Length == 0).Apply(property =>
             {
                 propertyValueCollection.Add(property.Name, property.GetValue(item, null));
             });

@@ -80,7 +80,7 @@ namespace Intel.FlexServices.Components.Extensions
         {
             if (value.IsNumeric())
             {
-                var doubleValue = value.ToDouble();
+                var doubleValue = value.ToDouble(defaultValue);
                 // Convert rounds to nearest with ties to even, e.g. "2.5" gives 2 and "3.5" gives
                 // 4; values out of range throw OverflowException.
                 return Convert.ToInt32(doubleValue, CultureInfo.InvariantCulture);
@@ -200,7 +200,7 @@ namespace Intel.FlexServices.Components.Extensions
         {
             if (value.IsNumeric())
             {
-                var doubleValue = value.ToDouble();
+                var doubleValue = value.ToDouble(defaultValue);
                 return Convert.ToInt64(doubleValue, CultureInfo.InvariantCulture);
             }
 
@@ -233,7 +233,7 @@ namespace Intel.FlexServices.Components.Extensions
         {
             if (value.IsNumeric())
             {
-                var doubleValue = value.ToDouble();
+                var doubleValue = value.ToDouble(defaultValue);
                 return Convert.ToInt16(doubleValue, CultureInfo.InvariantCulture);
             }
 
@@ -383,10 +383,10 @@ namespace Intel.FlexServices.Components.Extensions
 
             const string Split = "";
             // Only CRLF separates rows, and commas inside quoted fields still split cells; the
-            // cell text is not HTML-encoded.
+            // cell text is HTML-encoded.
             var lines = value.Split(new[] { "\r\n" }, StringSplitOptions.None);
             htmlTable += string.Join(Split, 
-                    lines.Select(r => "<tr><td>" + r
+                    lines.Select(r => "<tr><td>" + r.HtmlEncode()
                             .Replace(",", "</td><td>") 
                             + "</td></tr>").ToArray());
             
@@ -508,13 +508,13 @@ namespace Intel.FlexServices.Components.Extensions
         public static string XmlDecode(this string xml)
         {
             // Decoding &amp; before the others would turn "&amp;lt;" into "<", so &amp; is decoded
-            // after &lt; and &gt;.
+            // last.
             var xmlString = xml
                 .Replace("&lt;", "<")
                 .Replace("&gt;", ">")
-                .Replace("&amp;", "&")
                 .Replace("&apos;", "'")
-                .Replace("&quot;", "\"");
+                .Replace("&quot;", "\"")
+                .Replace("&amp;", "&");
 
             return xmlString;
         }
