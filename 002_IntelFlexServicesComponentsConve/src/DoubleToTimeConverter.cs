@@ -13,10 +13,11 @@ namespace Intel.FlexServices.Components.Converters
             var seconds = double.Parse(value.ToString());
             var span = TimeSpan.FromSeconds(seconds);
 
-            // Minutes is only the 0–59 minute part, so 3725 seconds shows 2 minutes and 5 seconds.
-            // A count of exactly 1 gets no plural suffix.
-            if (span.Minutes > 0)
-                return string.Format(MainResources.DoubleToTimeConverterMinutesText, span.Minutes, span.Minutes == 1 ? "" : MainResources.PluralMinuteSecondText, span.Seconds, span.Seconds == 1 ? "" : MainResources.PluralMinuteSecondText);
+            // Minutes counts whole minutes, hours included, so 3725 seconds shows 62 minutes and 5
+            // seconds. A count of exactly 1 gets no plural suffix.
+            var minutes = (int)span.TotalMinutes;
+            if (minutes > 0)
+                return string.Format(MainResources.DoubleToTimeConverterMinutesText, minutes, minutes == 1 ? "" : MainResources.PluralMinuteSecondText, span.Seconds, span.Seconds == 1 ? "" : MainResources.PluralMinuteSecondText);
             
             return string.Format(MainResources.DoubleToTimeConverterSecondsText, span.Seconds, span.Seconds == 1 ? "" : MainResources.PluralMinuteSecondText);
         }

@@ -37,9 +37,8 @@ namespace Intel.FlexServices.Components.Converters
             if (value.GetType().IsAssignableFrom(typeof(long)))
                 return value.ToString().Equals(parameter);
 
-            // Object == compares references, so equal values held in separate instances give
-            // false.
-            return value == parameter;
+            // Equals compares values, so equal values held in separate instances match.
+            return Equals(value, parameter);
         }
 
         /// <summary>

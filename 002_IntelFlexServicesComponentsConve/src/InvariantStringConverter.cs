@@ -16,10 +16,10 @@ namespace Intel.FlexServices.Components.Converters
         {
             // DataGridLength is stored as "value;unit;desired;display", the form written by
             // ConvertBack, for example "1.5;Star;1.5;300". Text that does not split into exactly
-            // four parts gives Auto.
+            // four parts, or no text, gives Auto.
             if (targetType == typeof(DataGridLength))
             {
-                var input = (value as string).SplitOn(';', true);
+                var input = (value as string ?? string.Empty).SplitOn(';', true);
                 if (input.Length == 4)
                 {
                     var v1 = System.Convert.ToDouble(input[0], System.Globalization.CultureInfo.InvariantCulture);
@@ -32,10 +32,10 @@ namespace Intel.FlexServices.Components.Converters
                 return DataGridLength.Auto;
             }
 
-            // A null value yields a new instance of targetType, which is the default for value
-            // types.
+            // A null value yields the default of targetType: a new instance for value types, null
+            // for the others.
             if (value == null)
-                return Activator.CreateInstance(targetType);
+                return targetType.IsValueType ? Activator.CreateInstance(targetType) : null;
 
             // Parsing with the invariant culture lets text stored on one locale read back the same
             // on another.
@@ -53,6 +53,9 @@ namespace Intel.FlexServices.Components.Converters
                 var v = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0};{1};{2};{3}", gridLength.Value, gridLength.UnitType, gridLength.DesiredValue, gridLength.DisplayValue);
                 return v;
             }
+
+            if (value == null)
+                return null;
 
             var converter = TypeDescriptor.GetConverter(value.GetType());
             var s = converter.ConvertToInvariantString(value);
