@@ -87,10 +87,11 @@ namespace Intel.Widi.MediaShare.Controls
         protected override void OnContentChanged(object oldContent, object newContent)
         {
             // Clearing content (newContent null) never animates, and neither does a change before
-            // the template is applied.
+            // the template is applied. A control with no size (collapsed or not laid out) has no
+            // old content to capture.
             if (_contentHolder != null && _oldContentHolder != null && IsAnimating && newContent != null)
             {
-                _oldContentHolder.Background = CreateBrushFromVisual(_contentHolder);
+                _oldContentHolder.Background = ActualWidth >= 1 && ActualHeight >= 1 ? CreateBrushFromVisual(_contentHolder) : null;
                 StartContentChangeAnimation();
             }
 

@@ -316,16 +316,16 @@ namespace Intel.Widi.MediaShare.Controls
                         }
                         _generator.PrepareItemContainer(child);
                         child.Measure(_childSize);
-                        // Assumes every generated container is a ListBoxItem; any other container
-                        // type makes this cast yield null.
-                        ItemRealized((child as ListBoxItem).DataContext);
+                        // Every generated container is a FrameworkElement whose DataContext is its
+                        // item.
+                        ItemRealized((child as FrameworkElement).DataContext);
                     }
 
                     Rect childRect = new Rect(new Point(x, y), _childSize);
 
                     if (isHorizontal)
                     {
-                        maxHeight = childRect.Height;
+                        maxHeight = childRect.Height + _verticalSpacing;
 
                         // Wrap once an item would cross the available width; x restarts at 0, so
                         // padding and _interval apply to the first row only.
@@ -337,7 +337,7 @@ namespace Intel.Widi.MediaShare.Controls
                             childRect.X = x;
                             childRect.Y = y;
                         }
-                        x = childRect.Right;
+                        x = childRect.Right + _horizontalSpacing;
                     }
                     else
                     {
@@ -458,7 +458,7 @@ namespace Intel.Widi.MediaShare.Controls
                     object data = null;
                     // The item's data is read before the container is removed, since
                     // ContainerFromIndex cannot find it afterwards.
-                    ListBoxItem listBox = _itemsControl.ItemContainerGenerator.ContainerFromIndex(itemIndex) as ListBoxItem;
+                    FrameworkElement listBox = _itemsControl.ItemContainerGenerator.ContainerFromIndex(itemIndex) as FrameworkElement;
                     if (listBox != null)
                     {
                         data = (listBox).DataContext;
@@ -471,7 +471,7 @@ namespace Intel.Widi.MediaShare.Controls
                 if (itemIndex > maxDesiredGenerated)
                 {
                     object data = null;
-                    ListBoxItem listBox = _itemsControl.ItemContainerGenerator.ContainerFromIndex(itemIndex) as ListBoxItem;
+                    FrameworkElement listBox = _itemsControl.ItemContainerGenerator.ContainerFromIndex(itemIndex) as FrameworkElement;
                     if (listBox != null)
                     {
                         data = (listBox).DataContext;
@@ -645,9 +645,9 @@ namespace Intel.Widi.MediaShare.Controls
                 // Whole columns scrolled past after the padding: offset 310, padding 10, width
                 // 100, spacing 20 gives floor(300/120) = 2.
                 _currentColumn = Math.Max((int)Math.Floor((offset - _horizontalPadding) / (_childSize.Width + _horizontalSpacing)), 0);
-                // Leftover scroll inside the current column; with the numbers above 310 - 240 =
-                // 70, which shifts x and widens the fitted width in measure.
-                _interval = offset - (_childSize.Width + _horizontalSpacing) * _currentColumn;
+                // Leftover scroll inside the current column after the padding; with the numbers
+                // above 300 - 240 = 60, which shifts x and widens the fitted width in measure.
+                _interval = Math.Max(offset - _horizontalPadding, 0) - (_childSize.Width + _horizontalSpacing) * _currentColumn;
                 // Measure runs directly with the old viewport so the new window is realized now,
                 // instead of waiting for the layout pass.
                 MeasureOverride(_Viewport);
@@ -662,8 +662,8 @@ namespace Intel.Widi.MediaShare.Controls
             {
                 _Offset.Y = offset;
                 // Any fraction of a row advances _currentRow by one, so a half-scrolled row is
-                // dropped from the top at once; row spacing is not counted.
-                double nUIHeightIndex = offset / _childSize.Height;
+                // dropped from the top at once; each row counts its spacing, as the extent does.
+                double nUIHeightIndex = offset / (_childSize.Height + _verticalSpacing);
                 if ((nUIHeightIndex - Math.Floor(nUIHeightIndex)) > 0.0001)
                 {
                     _currentRow = (int)Math.Floor(nUIHeightIndex) + 1;
