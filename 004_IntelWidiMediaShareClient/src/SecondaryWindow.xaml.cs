@@ -64,8 +64,8 @@ namespace Intel.Widi.MediaShare.Client
         private void OnClosing(object sender, CancelEventArgs e)
         {
             _singeltonInstance = null;
-            // Disposes the player that MediaPlayer_OnLoaded handed to AudioController.
-            AudioController.ActiveMediaPlayer.Dispose();
+            // Disposes this window's own player, which MediaPlayer_OnLoaded handed to AudioController.
+            ThePlayer.Dispose();
         }
 
         private void OnLoaded(object sender, RoutedEventArgs routedEventArgs)

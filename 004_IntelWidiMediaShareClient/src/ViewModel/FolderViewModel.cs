@@ -296,6 +296,19 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
                      
                  }, _cancellationTokenSource.Token).ContinueWith(t =>
                  {
+                     // A cancelled load adds nothing; a failed one shows its message instead.
+                     if (t.IsFaulted)
+                     {
+                         MessengerInstance.Send(new UserMessage
+                         {
+                             Title = MainResources.ApplicationErrorText,
+                             Message = t.Exception.GetBaseException().Message
+                         });
+                     }
+                     if (t.Status != TaskStatus.RanToCompletion)
+                     {
+                         return;
+                     }
                      MediaFiles.AddRange(t.Result);
                      // The event is skipped when there is no running Application.
                      if (MediaLoaded != null && Application.Current !=null)
@@ -361,7 +374,7 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
             if (SelectedMediaFile != null && SelectedMediaFile.FileLocation == mediaFile.FileLocation)
             {
                 mediaFile.IsMediaSelected = SelectedMediaFile.IsMediaSelected;
-                mediaFile.IsMediaShown = SelectedMediaFile.IsMediaSelected;
+                mediaFile.IsMediaShown = SelectedMediaFile.IsMediaShown;
                 SelectedMediaFile = mediaFile;
             }
             if (isAudio)
@@ -450,19 +463,18 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
             try
             {
                 // Each extension is matched in a separate directory query, and the results are
-                // joined in extension order.
-                return extensions.SelectMany(extension => GetFiles(filepath, "*" + extension));
+                // joined in extension order. The queries run here, inside the try.
+                return extensions.SelectMany(extension => GetFiles(filepath, "*" + extension)).ToList();
             }
             catch (Exception ex)
             {
-                // On failure the user is shown the message and the method returns null, not an
-                // empty list.
+                // On failure the user is shown the message and the method returns an empty list.
                 MessengerInstance.Send(new UserMessage
                 {
                     Title = MainResources.ApplicationErrorText,
                     Message = ex.Message
                 });
-                return null;
+                return new List<string>();
             }
         }
 
@@ -508,13 +520,13 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
             }
             catch (Exception ex)
             {
-                // On failure the user is shown the message and the method returns null.
+                // On failure the user is shown the message and the method returns an empty list.
                 MessengerInstance.Send(new UserMessage
                 {
                     Title = MainResources.ApplicationErrorText,
                     Message = ex.Message
                 });
-                return null;
+                return new List<string>();
             }
         }
         /// <summary>

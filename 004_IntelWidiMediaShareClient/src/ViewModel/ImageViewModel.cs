@@ -83,12 +83,13 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
 				return;
 			}
 			ImgSource = SelectedMediaFile.Thumbnail;
-			// Loading runs off the UI thread. With a null file, no task or timer is created.
-			_loadingImageTask = new Task<BitmapImage>(() => LoadImage());
-			_loadingImageTask.Start();
+			// Loading runs off the UI thread, once the timer that its failure stops is running.
+			// With a null file, no task or timer is created.
 			_delayTimer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(100) };
 			_delayTimer.Tick += _delayTimer_Tick;
 			_delayTimer.Start();
+			_loadingImageTask = new Task<BitmapImage>(() => LoadImage());
+			_loadingImageTask.Start();
 		}
 
 		private BitmapImage LoadImage()

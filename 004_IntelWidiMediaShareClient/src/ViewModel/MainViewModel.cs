@@ -1099,9 +1099,9 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
                     this.UpdateAdapterList();
                     if (selectedAdapter != null)
                     {
-                        // First throws if no adapter with the same name is left. The catch below
-                        // still re-enables refresh.
-                        this.SelectedWidiAdapter = this.WidiAdapters.First(item => item.Name == selectedAdapter.Name);
+                        // The list refresh was posted to the UI thread, so the selection is restored
+                        // there after it; with no adapter of that name left, none is selected.
+                        this._uiCtx.Post(o => this.SelectedWidiAdapter = this.WidiAdapters.FirstOrDefault(item => item.Name == selectedAdapter.Name), null);
                     }
 
                     this.UpdateWidiPopupWindowEnabled();

@@ -335,7 +335,8 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
                     if (audioviewModel != null)
                         audioviewModel.StopAudio();
                 }
-                ShowContent(_instructions);
+                // The old view model is cleaned up, so a video's player is disposed.
+                SwitchContent(_instructions);
                 return;
             }
             if (file.FileType == FileTypes.Image)

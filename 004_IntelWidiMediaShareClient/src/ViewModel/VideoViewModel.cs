@@ -39,6 +39,7 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
         private bool _isMediaLoaded;
         private bool _isShowingThumbnail;
         private bool _isStillWatingForAnimation;
+        private int _animationWaitCount;
         private ImageSource _currentThumbnail;
 
 
@@ -134,22 +135,28 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
         }
 
         /// <summary>
-        /// Runs on a thread-pool task. While the flag is set, PlayVideo returns early, so play
-        /// requests during the wait are dropped and this task's own UpdateUrlAndPlay starts
-        /// playback afterwards.
+        /// Waits on a thread-pool task, then loads on the UI thread, which owns the player. While
+        /// the flag is set, PlayVideo returns early, so play requests during the wait are dropped
+        /// and only the latest wait's UpdateUrlAndPlay starts playback afterwards.
         /// </summary>
         private void WaitForAnimation_ThenUpdateAndPlay(int animatiohnDuration = 600)
         {
             _isStillWatingForAnimation = true;
+            var wait = ++_animationWaitCount;
 
             Task.Factory.StartNew(() =>
             {
                 Thread.Sleep(animatiohnDuration);
-                _isStillWatingForAnimation = false;
+                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    // A later wait (a newer video) ends the flag itself.
+                    if (wait != _animationWaitCount) return;
+                    _isStillWatingForAnimation = false;
 
-                // A file cleared during the wait is not loaded.
-                if (SelectedMediaFile != null)
-                    UpdateUrlAndPlay();
+                    // A file cleared during the wait is not loaded.
+                    if (SelectedMediaFile != null)
+                        UpdateUrlAndPlay();
+                }));
             });
         }
 
@@ -165,11 +172,11 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
             if (SelectedMediaFile.FileLocation != ActiveMediaPlayer.URL)
             {
                 ActiveMediaPlayer.URL = SelectedMediaFile.FileLocation;
-                // Once the player holds the file, the thumbnail is hidden and released.
-                IsMediaLoaded = true;
-                IsShowingThumbnail = false;
-                CurrentThumbnail = null;
             }
+            // Once the player holds the file, the thumbnail is hidden and released.
+            IsMediaLoaded = true;
+            IsShowingThumbnail = false;
+            CurrentThumbnail = null;
             PlayVideo();
         }
 
@@ -199,11 +206,12 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
 
         private void StartProgressTimer()
         {
-            // DispatcherTimer must be created and started on the UI thread, and this can be
-            // reached from the delay task.
+            // DispatcherTimer must be created and started on the UI thread, so a background caller
+            // hands the call over to it.
             if (Thread.CurrentThread.IsBackground)
             {
                 System.Windows.Application.Current.Dispatcher.Invoke(()=> StartProgressTimer());
+                return;
             }
 
             //start timer if not started
