@@ -10,10 +10,10 @@ namespace Intel.Widi.MediaShare.Tests
     public class ResourceTests
     {
         [Theory]
-        [InlineData("MainResources", typeof(Client.Lang.MainResources), "004_")]
-        [InlineData("ViewResources", typeof(Client.Lang.ViewResources), "004_")]
-        [InlineData("MainResources", typeof(FlexServices.Components.Resources.MainResources), "001_", "002_")]
-        [InlineData("ErrorResources", typeof(FlexServices.Components.Resources.ErrorResources), "001_", "002_")]
+        [InlineData("MainResources", typeof(Client.Lang.MainResources), "Intel.Widi.MediaShare.Client")]
+        [InlineData("ViewResources", typeof(Client.Lang.ViewResources), "Intel.Widi.MediaShare.Client")]
+        [InlineData("MainResources", typeof(FlexServices.Components.Resources.MainResources), "Intel.FlexServices.Components.Extensions", "Intel.FlexServices.Components.Converters")]
+        [InlineData("ErrorResources", typeof(FlexServices.Components.Resources.ErrorResources), "Intel.FlexServices.Components.Extensions", "Intel.FlexServices.Components.Converters")]
         public void EveryTextTheCodeNamesIsInTheResources(string prefix, Type resources, params string[] folders)
         {
             var root = AppDomain.CurrentDomain.BaseDirectory;
