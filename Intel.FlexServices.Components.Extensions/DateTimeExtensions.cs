@@ -220,7 +220,7 @@ namespace Intel.FlexServices.Components.Extensions
             // inclusive extra day.
             if (totalDays >= 0 && totalDays <= 1)
             {
-                if (startDate.DayOfWeek == DayOfWeek.Saturday || (int)startDate.DayOfWeek == 0)
+                if (startDate.DayOfWeek == DayOfWeek.Saturday || startDate.DayOfWeek == DayOfWeek.Sunday)
                 {
                     return 0;
                 }

@@ -56,20 +56,20 @@ namespace Intel.FlexServices.Components.Extensions
             return collection;
         }
 
-        public static void Apply<TSource>(this IEnumerable<TSource> source, Action<TSource> predicate)
+        public static void Apply<TSource>(this IEnumerable<TSource> source, Action<TSource> action)
         {
-            foreach (var row in source)
+            foreach (var item in source)
             {
-                predicate.Invoke(row);
+                action.Invoke(item);
             }
         }
 
-        public static void Apply<TSource>(this IEnumerable<TSource> source, Func<TSource, ApplyAction> predicate)
+        public static void Apply<TSource>(this IEnumerable<TSource> source, Func<TSource, ApplyAction> action)
         {
-            foreach (var obj in source)
+            foreach (var item in source)
             {
                 // Returning Break stops the walk early; any other value continues it.
-                if (predicate.Invoke(obj) == ApplyAction.Break)
+                if (action.Invoke(item) == ApplyAction.Break)
                 {
                     return;
                 }
@@ -92,8 +92,7 @@ namespace Intel.FlexServices.Components.Extensions
 
         public static bool Contains<TSource>(this IEnumerable<TSource> source, Func<TSource, bool> predicate)
         {
-            var any = source.Any(predicate);
-            return any;
+            return source.Any(predicate);
         }
 
         public static bool AreEqual(this IEnumerable<string> collection1, IEnumerable<string> collection2)

@@ -45,8 +45,8 @@ namespace Intel.FlexServices.Components.Extensions
 
             // MemberwiseClone is a shallow copy, so reference-type fields stay shared with the
             // source.
-            var inst = obj.GetType().GetMethod("MemberwiseClone", BindingFlags.NonPublic | BindingFlags.Instance);
-            return (T)inst.Invoke(obj, null);
+            var memberwiseClone = obj.GetType().GetMethod("MemberwiseClone", BindingFlags.NonPublic | BindingFlags.Instance);
+            return (T)memberwiseClone.Invoke(obj, null);
         }
 
         public static bool IsImplementationOf(this object source, Type type)

@@ -97,12 +97,12 @@ namespace Intel.FlexServices.Components.Extensions
 
         public static uint ToUnsignedInteger(this string value, uint defaultValue)
         {
-            if (!uint.TryParse(value, out var doubleValue))
+            if (!uint.TryParse(value, out var uintValue))
             {
                 return defaultValue;
             }
 
-            return doubleValue;
+            return uintValue;
         }
 
         public static bool IsNumeric(this string value)
@@ -169,8 +169,7 @@ namespace Intel.FlexServices.Components.Extensions
 
         public static bool IsDate(this string value)
         {
-            var result = DateTime.TryParse(value, out _);
-            return result;
+            return DateTime.TryParse(value, out _);
         }
 
         public static double ToDouble(this string value)
@@ -215,12 +214,12 @@ namespace Intel.FlexServices.Components.Extensions
 
         public static ulong ToUnsignedLong(this string value, ulong defaultValue)
         {
-            if (!ulong.TryParse(value, out var doubleValue))
+            if (!ulong.TryParse(value, out var ulongValue))
             {
                 return defaultValue;
             }
 
-            return doubleValue;
+            return ulongValue;
         }
 
         public static short ToShort(this string value)
@@ -313,11 +312,11 @@ namespace Intel.FlexServices.Components.Extensions
 
         public static int WordCount(this string value)
         {
-            var count = value.Split(
+            var words = value.Split(
                     new[] { ' ', '.', ',', '?', },
                     StringSplitOptions.RemoveEmptyEntries);
 
-            return count.Length;
+            return words.Length;
         }
 
         public static string[] SplitOnComma(this string value)
