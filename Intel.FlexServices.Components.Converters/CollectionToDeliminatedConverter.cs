@@ -21,8 +21,8 @@ namespace Intel.FlexServices.Components.Converters
             {
                 // The parameter's text is the separator. With no parameter, ", " is used.
                 string delimiter = parameter != null ? parameter.ToString() : ", ";
-                var en = value as IEnumerable<object>;
-                return en.ToDelimited(delimiter);
+                var items = value as IEnumerable<object>;
+                return items.ToDelimited(delimiter);
             }
             else if (value is Dictionary<string, string>)
             {
@@ -30,23 +30,23 @@ namespace Intel.FlexServices.Components.Converters
                 if (dictionary.Count == 0)
                     return null;
 
-                var s = string.Empty;
+                var text = string.Empty;
                 var delimiter = string.Empty;
 
-                var sw = false;
+                var hasEntries = false;
                 // The first entry gets no separator and every later entry is prefixed with "; ".
                 // For example, {a:1, b:2} gives "a: 1; b: 2".
                 dictionary.Keys.Apply(key =>
                 {
-                    if (string.IsNullOrEmpty(s))
-                        sw = true;
+                    if (string.IsNullOrEmpty(text))
+                        hasEntries = true;
 
-                    s += string.Format("{0}{1}: {2}", delimiter, key, dictionary[key]);
-                    if (sw)
+                    text += string.Format("{0}{1}: {2}", delimiter, key, dictionary[key]);
+                    if (hasEntries)
                         delimiter = "; ";
                 });
 
-                return s;
+                return text;
             }
 
             // Any other value type, such as a list of ints, yields null.

@@ -46,7 +46,7 @@ namespace Intel.FlexServices.Components.Converters
         /// </summary>
         /// <returns>Not Implemented Exception.</returns>
         [ExcludeFromCodeCoverage]
-        public object ConvertBack(object value, Type targetTypes, object parameter, System.Globalization.CultureInfo culture)
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             throw new NotImplementedException();
         }

@@ -54,13 +54,13 @@ namespace Intel.FlexServices.Components.Converters
             // The base ends with "/", so Combine only appends the icon name. Each icon must be a
             // resource in that images assembly.
             var path = Path.Combine("pack://application:,,,/Intel.FlexServices.Components.Images;component/", image);
-            var ret = new BitmapImage();
+            var bitmap = new BitmapImage();
             // The UriSource is set between BeginInit and EndInit so the image loads once with the
             // source in place. A new image is built on every call.
-            ret.BeginInit();
-            ret.UriSource = new Uri(path);
-            ret.EndInit();
-            return ret;
+            bitmap.BeginInit();
+            bitmap.UriSource = new Uri(path);
+            bitmap.EndInit();
+            return bitmap;
         }
 
         [ExcludeFromCodeCoverage]

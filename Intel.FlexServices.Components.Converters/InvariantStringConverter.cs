@@ -22,11 +22,11 @@ namespace Intel.FlexServices.Components.Converters
                 var input = (value as string ?? string.Empty).SplitOn(';', true);
                 if (input.Length == 4)
                 {
-                    var v1 = System.Convert.ToDouble(input[0], System.Globalization.CultureInfo.InvariantCulture);
-                    var v2 = (DataGridLengthUnitType)Enum.Parse(typeof(DataGridLengthUnitType), input[1]);
-                    var v3 = System.Convert.ToDouble(input[2], System.Globalization.CultureInfo.InvariantCulture);
-                    var v4 = System.Convert.ToDouble(input[3], System.Globalization.CultureInfo.InvariantCulture);
-                    return new DataGridLength(v1, v2, v3, v4);
+                    var length = System.Convert.ToDouble(input[0], System.Globalization.CultureInfo.InvariantCulture);
+                    var unitType = (DataGridLengthUnitType)Enum.Parse(typeof(DataGridLengthUnitType), input[1]);
+                    var desiredValue = System.Convert.ToDouble(input[2], System.Globalization.CultureInfo.InvariantCulture);
+                    var displayValue = System.Convert.ToDouble(input[3], System.Globalization.CultureInfo.InvariantCulture);
+                    return new DataGridLength(length, unitType, desiredValue, displayValue);
                 }
 
                 return DataGridLength.Auto;
@@ -50,16 +50,14 @@ namespace Intel.FlexServices.Components.Converters
                 var gridLength = (DataGridLength)value;
                 // Invariant formatting keeps "." as the decimal mark, so Convert can parse the
                 // text on any locale.
-                var v = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0};{1};{2};{3}", gridLength.Value, gridLength.UnitType, gridLength.DesiredValue, gridLength.DisplayValue);
-                return v;
+                return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0};{1};{2};{3}", gridLength.Value, gridLength.UnitType, gridLength.DesiredValue, gridLength.DisplayValue);
             }
 
             if (value == null)
                 return null;
 
             var converter = TypeDescriptor.GetConverter(value.GetType());
-            var s = converter.ConvertToInvariantString(value);
-            return s;
+            return converter.ConvertToInvariantString(value);
         }
 
         #endregion

@@ -18,12 +18,12 @@ namespace Intel.FlexServices.Components.Converters
 
             // Any non-null parameter inverts the result. Without one, all true (including an empty
             // array) gives Visible and anything else Collapsed.
-            var p = (parameter != null);
-            var result = values.All(item => (bool)item);
-            if (result)
-                return p ? Visibility.Collapsed : Visibility.Visible;
+            var invert = (parameter != null);
+            var allTrue = values.All(item => (bool)item);
+            if (allTrue)
+                return invert ? Visibility.Collapsed : Visibility.Visible;
 
-            return p ? Visibility.Visible : Visibility.Collapsed;
+            return invert ? Visibility.Visible : Visibility.Collapsed;
         }
 
         [ExcludeFromCodeCoverage]

@@ -12,13 +12,13 @@ namespace Intel.FlexServices.Components.Converters
         {
             // Without a parameter, a non-null value that is not the empty string gives true. Any
             // parameter inverts this. Whitespace counts as non-empty.
-            var p = parameter != null;
+            var invert = parameter != null;
             if (value != null && !value.Equals(string.Empty))
             {
-                return p ? false : true;
+                return !invert;
             }
 
-            return p ? true : false;
+            return invert;
         }
         
         [ExcludeFromCodeCoverage]

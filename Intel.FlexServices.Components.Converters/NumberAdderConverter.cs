@@ -15,11 +15,11 @@ namespace Intel.FlexServices.Components.Converters
             if (value == null || parameter == null || !value.ToString().IsNumeric() || !parameter.ToString().IsNumeric())
                 return value;
 
-            var d1 = value.ToString().ToDouble();
-            var d2 = parameter.ToString().ToDouble();
+            var number = value.ToString().ToDouble();
+            var addend = parameter.ToString().ToDouble();
 
             // The result is a double. For example, 10 with parameter "5" gives 15.
-            return d1 + d2;
+            return number + addend;
         }
 
         [ExcludeFromCodeCoverage]

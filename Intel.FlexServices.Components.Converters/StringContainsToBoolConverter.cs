@@ -10,13 +10,13 @@ namespace Intel.FlexServices.Components.Converters
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // The parameter must be a string or null, because any other type fails this cast.
-            var v = (string)parameter;
+            var searchText = (string)parameter;
 
-            if (string.IsNullOrEmpty(v) || value == null)
+            if (string.IsNullOrEmpty(searchText) || value == null)
                 return false;
 
             // The match is case-sensitive. An empty parameter always gives false.
-            return value.ToString().Contains(v);
+            return value.ToString().Contains(searchText);
         }
 
         [ExcludeFromCodeCoverage]
