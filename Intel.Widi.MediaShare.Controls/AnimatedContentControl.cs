@@ -177,14 +177,13 @@ namespace Intel.Widi.MediaShare.Controls
         private Storyboard CreateStoryboard(object oldTarget,
             object newTarget, EventHandler done = null)
         {
-            // Despite the name, this is the full ActualHeight; the new content starts one whole
-            // control height down, or up when IsReversed is set.
-            var halfHeight = Double.Parse(ActualHeight.ToString());
+            // The new content starts one whole control height down, or up when IsReversed is set.
+            var slideOffset = ActualHeight;
             var startPosition = 0.0;
 
             if (IsReversed)
             {
-                halfHeight = halfHeight * -1;
+                slideOffset = slideOffset * -1;
             }
 
             var startTime = KeyTime.FromTimeSpan(TimeSpan.FromMilliseconds(0));
@@ -197,10 +196,10 @@ namespace Intel.Widi.MediaShare.Controls
 
             // New Content Y Animation
 
-            var newContentSlideUpKeyFrame = new EasingDoubleKeyFrame(halfHeight, startTime);
+            var newContentSlideUpKeyFrame = new EasingDoubleKeyFrame(slideOffset, startTime);
             // Holding the offset until midTime keeps the new content off-screen for the first 500
             // ms, then it moves back over the last 600 ms.
-            var newContentSlideUpHoldKeyFrame = new EasingDoubleKeyFrame(halfHeight, midTime);
+            var newContentSlideUpHoldKeyFrame = new EasingDoubleKeyFrame(slideOffset, midTime);
             // BackEase with amplitude 0.4 overshoots the origin slightly before settling.
             var newContentOriginKeyFrame = new EasingDoubleKeyFrame(startPosition, endTime)
             {

@@ -458,10 +458,10 @@ namespace Intel.Widi.MediaShare.Controls
                     object data = null;
                     // The item's data is read before the container is removed, since
                     // ContainerFromIndex cannot find it afterwards.
-                    FrameworkElement listBox = _itemsControl.ItemContainerGenerator.ContainerFromIndex(itemIndex) as FrameworkElement;
-                    if (listBox != null)
+                    FrameworkElement container = _itemsControl.ItemContainerGenerator.ContainerFromIndex(itemIndex) as FrameworkElement;
+                    if (container != null)
                     {
-                        data = (listBox).DataContext;
+                        data = container.DataContext;
                     }
 
                     _generator.Remove(childGeneratorPos, 1);
@@ -471,10 +471,10 @@ namespace Intel.Widi.MediaShare.Controls
                 if (itemIndex > maxDesiredGenerated)
                 {
                     object data = null;
-                    FrameworkElement listBox = _itemsControl.ItemContainerGenerator.ContainerFromIndex(itemIndex) as FrameworkElement;
-                    if (listBox != null)
+                    FrameworkElement container = _itemsControl.ItemContainerGenerator.ContainerFromIndex(itemIndex) as FrameworkElement;
+                    if (container != null)
                     {
-                        data = (listBox).DataContext;
+                        data = container.DataContext;
                     }
                     _generator.Remove(childGeneratorPos, 1);
                     RemoveInternalChildRange(i, 1);
