@@ -139,14 +139,14 @@ namespace Intel.Widi.MediaShare.Client
 
                 // The Win32 handle only exists once the window is loaded, which is why hooking and
                 // WiDi setup happen here and not in the constructor.
-                var hwnd = PresentationSource.FromVisual(this) as HwndSource;
-                if (hwnd == null)
+                var hwndSource = PresentationSource.FromVisual(this) as HwndSource;
+                if (hwndSource == null)
                     return;
 
-                hwnd.AddHook(OnWindowMessage);
+                hwndSource.AddHook(OnWindowMessage);
 
                 // WiDi notifications are sent to this handle and arrive in OnWindowMessage.
-                InitializeWiDi((uint)hwnd.Handle.ToInt64());
+                InitializeWiDi((uint)hwndSource.Handle.ToInt64());
                 Keyboard.Focus(PageTopBar);
 
                 MainViewModel.IsDualScreenCapable = System.Windows.Forms.Screen.AllScreens.Length > 1;
@@ -348,7 +348,7 @@ namespace Intel.Widi.MediaShare.Client
         uint InitialDisplayState = 0;
 
         /// <summary>
-        /// Switches to topology 4 unless the reading is 0 or already 4.
+        /// Switches to the Extend topology unless the reading is 0 or already Extend.
         /// </summary>
         void DisplayConfigCheck()
         {
@@ -357,9 +357,9 @@ namespace Intel.Widi.MediaShare.Client
                 DisplayHelper.GetCurrentTopology(ref InitialDisplayState);
 
                 if ((InitialDisplayState != 0) &&
-                    (InitialDisplayState != 4))
+                    (InitialDisplayState != (uint)DisplayHelper.DisplayConfigTopology.Extend))
                 {
-                    uint newState = 4;
+                    uint newState = (uint)DisplayHelper.DisplayConfigTopology.Extend;
                     DisplayHelper.SetCurrentTopology(ref newState);
                 }
             }

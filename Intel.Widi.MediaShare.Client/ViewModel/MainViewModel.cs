@@ -637,9 +637,9 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
 
         private void DoApplyFix()
         {
-            if (Intel.Widi.MediaShare.Client.Internal.DisplayHelper.IsLoaded())
+            if (DisplayHelper.IsLoaded())
             {
-                uint windowsFlags = 4;
+                uint windowsFlags = (uint)DisplayHelper.DisplayConfigTopology.Extend;
                 DisplayHelper.SetCurrentTopology(ref windowsFlags);
 
                 // The window is repositioned and the taskbar hidden again only if a secondary
@@ -744,7 +744,7 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
                 {
                     // The retry count is static and shared. After two closes in a row the
                     // misplaced window is left as it is.
-                    if (SecondaryWindow.RepositionRetriesCount >= 2)  // Repeat the routine only X times
+                    if (SecondaryWindow.RepositionRetriesCount >= SecondaryWindow.MAX_REPOSITION_RETRIES)  // Repeat the routine only X times
                     {
                         return;
                     }
@@ -805,7 +805,7 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
                     {
                         // The listing is only a probe. It throws UnauthorizedAccessException when
                         // the folder cannot be read, and the result is discarded.
-                        var folder = new DirectoryInfo(folderPath).GetDirectories();
+                        new DirectoryInfo(folderPath).GetDirectories();
                     }
                     catch(UnauthorizedAccessException)
                     {

@@ -1,5 +1,6 @@
 using GalaSoft.MvvmLight;
 using Intel.Widi.MediaShare.Client.Model;
+using Intel.Widi.MediaShare.Controls;
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
@@ -131,7 +132,7 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
             IsShowingThumbnail = true;
 
             //IsStillWatingForAnimations
-            WaitForAnimation_ThenUpdateAndPlay(1100);
+            WaitForAnimation_ThenUpdateAndPlay(AnimationsDuration.TOTAL_ANIMATION_DURATION);
         }
 
         /// <summary>
@@ -139,7 +140,7 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
         /// the flag is set, PlayVideo returns early, so play requests during the wait are dropped
         /// and only the latest wait's UpdateUrlAndPlay starts playback afterwards.
         /// </summary>
-        private void WaitForAnimation_ThenUpdateAndPlay(int animatiohnDuration = 600)
+        private void WaitForAnimation_ThenUpdateAndPlay(int animatiohnDuration = AnimationsDuration.SECONDARY_ANIMATION_DURATION)
         {
             _isStillWatingForAnimation = true;
             var wait = ++_animationWaitCount;
@@ -269,7 +270,7 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
 
             IsShowingThumbnail = true;
 
-            WaitForAnimation_ThenUpdateAndPlay(600);
+            WaitForAnimation_ThenUpdateAndPlay(AnimationsDuration.SECONDARY_ANIMATION_DURATION);
         }
 
         internal void UpdateSlider(double newPercentage)
