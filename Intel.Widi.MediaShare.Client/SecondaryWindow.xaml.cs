@@ -132,7 +132,7 @@ namespace Intel.Widi.MediaShare.Client
         /// <summary>
         /// Gets singleton instance.
         /// </summary>
-        public static SecondaryWindow GetSecondaryScreenInstance { get { return _singeltonInstance ?? null; } }
+        public static SecondaryWindow GetSecondaryScreenInstance { get { return _singeltonInstance; } }
 
         /// <summary>
         /// Gets or sets visibility of the media elements.

@@ -68,7 +68,7 @@ namespace Intel.Widi.MediaShare.Client.Model
             {
                 _widi = new WiDiExtensions();
             }
-            catch (COMException exception)
+            catch (COMException)
             {
                 throw new WiDiFatalException(MainResources.WelNotInstalledExeptionMessage,
                     MainResources.WelNotFoundExceptionMessage, null);
@@ -423,10 +423,8 @@ namespace Intel.Widi.MediaShare.Client.Model
                 // makes the whole call throw WiDiException.
                 if (!string.IsNullOrEmpty(adapters))
                 {
-                    var ada = adapters.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
-                    var result = ada.Select(CreateWiDiAdapter).ToList();
-
-                    return result;
+                    var adapterIds = adapters.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+                    return adapterIds.Select(CreateWiDiAdapter).ToList();
                 }
 
                 // Callers must handle null. It covers both "nothing found" and a failed query; an
@@ -557,12 +555,12 @@ namespace Intel.Widi.MediaShare.Client.Model
             }
             catch (COMException exception)
             {
-                string message = CreateFailedMessage(string.Format("SetScreenMode()"), exception.ErrorCode);
+                string message = CreateFailedMessage("SetScreenMode()", exception.ErrorCode);
                 throw new WiDiException(message, exception);
             }
             catch (Exception exception)
             {
-                string message = CreateUnknownErrorMessage(string.Format("SetScreenMode()"));
+                string message = CreateUnknownErrorMessage("SetScreenMode()");
                 throw new WiDiException(message, exception);
             }
         }

@@ -41,7 +41,7 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
         /// initialize the class
         /// </summary>
         /// <param name="folderPath">current folder path which needs to be opened</param>
-        public FolderViewModel(string folderPath, MainViewModel parentViewModel, ref MediaFile selectedMediaFile, SortTypes sortType = SortTypes.ByDate, bool toShowFiles = true)
+        public FolderViewModel(string folderPath, MainViewModel parentViewModel, ref MediaFile selectedMediaFile, SortTypes sortType = SortTypes.ByDate, bool isFolderDisplay = true)
         {
             // Null is rejected. An empty string is accepted and means the drive list.
             if (folderPath == null)
@@ -60,9 +60,9 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
             {
                 selectedMediaFile = SelectedMediaFile;
             }
-            if (!toShowFiles)
+            if (!isFolderDisplay)
             {
-                // When toShowFiles is false, folders are filtered out from the start.
+                // When isFolderDisplay is false, folders are filtered out from the start.
                 IsFolderDisplay = false;
                 _mediaView.Filter = new Predicate<object>(mediaFolderFilter);
             }
@@ -261,7 +261,7 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
             // This is a static field, so every FolderViewModel shares it, and each load replaces
             // it.
             MediaFile.mediaAudio = new AudioAction(AudioAction.GetVolumeLevel(),false);
-            var mediaFiles = Task<IEnumerable<MediaFile>>.Factory.StartNew(() =>
+            Task<IEnumerable<MediaFile>>.Factory.StartNew(() =>
                  {
                      // Cancellation is checked only here, before scanning begins. Once the scan
                      // tasks start, cancelling does not stop them.
@@ -283,16 +283,16 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
                          Task.WaitAll(getFolder);
                      }
 
-                     var map = mediaFilesUnsorted.ToList();
+                     var mediaFileList = mediaFilesUnsorted.ToList();
                      // Folders come first, then files, each ordered by creation time ascending.
                      // What the user sees is still ordered by the sort descriptions on the view.
-                     map=(map.Where(mf => mf.IsFolder).OrderBy(mf => mf.CreationTime)).Concat(map.Where(mf=>mf.IsFolder==false).OrderBy(mf=>mf.CreationTime)).ToList();
+                     mediaFileList=(mediaFileList.Where(mf => mf.IsFolder).OrderBy(mf => mf.CreationTime)).Concat(mediaFileList.Where(mf=>mf.IsFolder==false).OrderBy(mf=>mf.CreationTime)).ToList();
                      // The counts are set here on the background thread, before the items reach
                      // MediaFiles.
-                     CurrentMediaFileCount = map.Where(mf => !mf.IsFolder).Count();
-                     CurrentSubFolders = map.Where(mf => mf.IsFolder).Count();
+                     CurrentMediaFileCount = mediaFileList.Where(mf => !mf.IsFolder).Count();
+                     CurrentSubFolders = mediaFileList.Where(mf => mf.IsFolder).Count();
                      UpdateFilesFoldersCount();
-                     return map;
+                     return mediaFileList;
                      
                  }, _cancellationTokenSource.Token).ContinueWith(t =>
                  {
@@ -604,8 +604,7 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
         {
             // This is the default view shared by every binding to this collection, so its filter
             // and sort descriptions apply to all of them.
-            ICollectionView mediaCollection = CollectionViewSource.GetDefaultView(mediaFiles);  // create the collection
-            return mediaCollection;
+            return CollectionViewSource.GetDefaultView(mediaFiles);
         }
 
         /// <summary>
@@ -639,9 +638,9 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
                     case SortTypes.ByName:
                         {
                             var sortFolders = new SortDescription("IsFolder", ListSortDirection.Descending);
-                            var sortDate = new SortDescription("FileName", desiredDirection);
+                            var sortName = new SortDescription("FileName", desiredDirection);
                             _mediaView.SortDescriptions.Add(sortFolders);
-                            _mediaView.SortDescriptions.Add(sortDate);
+                            _mediaView.SortDescriptions.Add(sortName);
                         }
                         break;
 

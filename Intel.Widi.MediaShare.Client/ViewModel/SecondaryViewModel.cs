@@ -271,7 +271,7 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
         {
             // The bar shows whenever AudioController has a selected audio file, whether it is
             // playing or paused.
-            IsAudioBarShown = (AudioController.SelectedAudioFile == null) ? false : true;
+            IsAudioBarShown = AudioController.SelectedAudioFile != null;
             IsAudioFilePlaying = AudioController.IsPlayingAudio;
         }
         #endregion Audio Stuffs
@@ -281,11 +281,11 @@ namespace Intel.Widi.MediaShare.Client.ViewModel
         /// Null returns to the instructions. Showing the instructions marks the current file as not
         /// shown.
         /// </summary>
-        public void ShowContent(object _object)
+        public void ShowContent(object content)
         {
-            if (_object != null)
+            if (content != null)
             {
-                ShownContent = _object;
+                ShownContent = content;
                 if (ShownContent is InstructionsViewModel)
                 {
                     if (SelectedMediaFile == null) return;
